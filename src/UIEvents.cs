@@ -1,0 +1,103 @@
+using UnityEngine;
+using InControl;
+
+/* This is quite untidy - little more than an options class for the cover.  */
+
+public class UIEvents : MonoBehaviour 
+{
+	bool _startingGame;
+	int _menuOption;
+	
+	void Start ()
+	{
+		_startingGame = false;
+		_menuOption = 0;
+	}
+	
+	
+	/// <summary>
+	/// Option 0 plays and option 1 quits. Escape quits from any option.
+	/// </summary>
+	void FixedUpdate ()
+	{
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			Application.Quit();
+		}
+		// explicit use of GetKeyDown() to ignore keyboard repeat, similar to InControl's WasPressed
+		else if (_menuOption == 0 && InputManager.ActiveDevice.Action1.WasPressed) {
+			PlayGame();
+		}
+		else if (_menuOption == 1 && InputManager.ActiveDevice.Action1.WasPressed) {
+			Application.Quit();
+		}
+		else {
+			// DPad and stick are read as held, not pressed, but moving only works from the other
+			// option, so holding does not toggle back and forth.
+			if (_menuOption == 0 &&
+				(InputManager.ActiveDevice.DPadDown ||
+				Input.GetKeyDown(KeyCode.DownArrow) ||
+				InputManager.ActiveDevice.LeftStickY < -0.5f)) {
+				_menuOption = 1;
+				SetMenuAnimations();
+			}
+			else if (_menuOption == 1 && (
+				InputManager.ActiveDevice.DPadUp ||
+				Input.GetKeyDown(KeyCode.UpArrow) ||
+				InputManager.ActiveDevice.LeftStickY > 0.5f)) {
+				_menuOption = 0;
+				SetMenuAnimations();
+			}
+		}
+	}
+	
+	/// <summary>
+	/// This toggles every CoverMenu item: the one breathing stops, goes fully opaque and loses its
+	/// brackets, and the other starts and gains "[ ]". The behaviour relies on exactly one item
+	/// animating at a time.
+	/// </summary>
+	void SetMenuAnimations ()
+	{
+		GameObject[] menus = GameObject.FindGameObjectsWithTag("CoverMenu");
+		foreach (GameObject go in menus) {
+			Animation goAnimation = go.GetComponent<Animation>();
+			if (goAnimation.IsPlaying("AlphaBreathe")) {
+				goAnimation.Rewind();
+				goAnimation.Stop();
+				TK2DTextUnityAnimationAdaptor adapter = go.GetComponent<TK2DTextUnityAnimationAdaptor>();
+				if (adapter) {
+					Color color = adapter.color;
+					color.a = 1f;
+					adapter.color = color;
+				}
+				tk2dTextMesh text0 = go.GetComponent<tk2dTextMesh>();
+				if (text0) {
+					// Trim strips any leading or trailing '[', ' ' or ']', including ones that
+					// were part of the label.
+					text0.text = text0.text.Trim(new char[]{'[', ' ', ']'});
+				}
+			}
+			else {
+				goAnimation.Play();
+				tk2dTextMesh text1 = go.GetComponent<tk2dTextMesh>();
+				if (text1) {
+					text1.text = "[ " + text1.text + " ]";
+				}
+			}
+		}
+	}
+	
+	void PlayGame ()
+	{
+		// This guards against several loads from repeated presses while the transition runs.
+		if (!_startingGame) {
+			_startingGame = true;
+			
+			if (TransitionManager.Instance == null) {
+				Debug.Log("You can't have transitions if you don't start from the Splash scene. Fast cut.");
+				Application.LoadLevel("Main Game");
+			} else {
+				TransitionManager.Instance.LoadScene("Main Game", true);
+			}
+		}
+	}
+}

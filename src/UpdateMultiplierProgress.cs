@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UpdateMultiplierProgress : MonoBehaviour {
+	public ScoreMultiplierController controller;
+
+	void Update () {
+		if (controller == null) {
+			return;
+		}
+		
+		Vector3 v = transform.localScale;
+		// The bar's x scale runs from 0 to 1 with the multiplier progress, so the sprite's full
+		// width stands for a full bar.
+		v.x = controller.progressToNextMultipler;
+		transform.localScale = v;
+	}
+}
