@@ -30,6 +30,7 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 
 	float _gameOverBounce;
 	long _allTimeBestScore;
+	int _level;
 
 	/// <summary>
 	/// Reads as zero while paused, so movement scaled by it stops without losing the stored speed.
@@ -81,6 +82,18 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 		}
 	}
 	
+	/// <summary>
+	/// Game time: the frame's time scaled by the running game's speed, so pause stops it.
+	/// </summary>
+	public static float gameDeltaTime {
+		get {
+			if (_instance == null) {
+				return Time.deltaTime;
+			}
+			return Time.deltaTime * _instance.gameSpeedScaler;
+		}
+	}
+
 	public static GameState Instance {
 		get {
 			return _instance;
@@ -379,6 +392,27 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 		TransitionManager.Instance.LoadScene("Cover", true);
 	}
 	
+	/// <summary>
+	/// Level 1 is sent once the game runs, after the emitters have started.
+	/// </summary>
+	void Update(){
+		if (_level == 0) {
+			NextLevel();
+		}
+	}
+
+	/// <summary>
+	/// Hands the next level to this object and to each emitter; WaveGenerator calls it at each wrap.
+	/// </summary>
+	public void NextLevel(){
+		_level++;
+		SendMessage("GameLevelChange", _level);
+
+		foreach (var emitter in emitters) {
+			emitter.SendMessage("GameLevelChange", _level);
+		}
+	}
+
 	void GameLevelChange(int level){
 		SaveAllTimeBest();
 	}

@@ -489,6 +489,8 @@ public class WaveGenerator : MonoBehaviour {
 			_nextSpawnQueue = swap;
 			// A negative start time delays the first event of the new loop by the gap.
 			_waveTime = -timeGapOnWrap;
+
+			_gameState.NextLevel();
 		}
 	}
 
