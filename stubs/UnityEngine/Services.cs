@@ -104,7 +104,7 @@ namespace UnityEngine {
 	public static class Screen {
 		public static bool showCursor = true;
 		public static bool fullScreen = true;
-		public static Resolution[] resolutions = { new Resolution { width = 1920, height = 1080 } };
+		public static Resolution[] resolutions = { new Resolution { width = 1920 } };
 	}
 
 	/// <summary>Strings kept in a file, one "key=value" a line.</summary>

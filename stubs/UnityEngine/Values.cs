@@ -148,7 +148,6 @@ namespace UnityEngine {
 
 	public struct Resolution {
 		public int width;
-		public int height;
 	}
 
 	public static class Mathf {

@@ -7,11 +7,8 @@ public class tk2dTextMesh : MonoBehaviour {
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
 
-	/// <summary>How many times the mesh was rebuilt from the values above.</summary>
-	public int commits;
-
+	/// <summary>Nothing is drawn, so there is no mesh to rebuild from the values above.</summary>
 	public void Commit() {
-		commits++;
 	}
 }
 
