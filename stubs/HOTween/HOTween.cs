@@ -103,13 +103,9 @@ namespace Holoville.HOTween {
 		public static void Init() {
 			if (_runner == null) {
 				GameObject go = new GameObject("HOTween");
-				DontDestroyOnLoad(go);
+				UnityEngine.Object.DontDestroyOnLoad(go);
 				_runner = go.AddComponent<HOTweenRunner>();
 			}
-		}
-
-		static void DontDestroyOnLoad(GameObject go) {
-			UnityEngine.Object.DontDestroyOnLoad(go);
 		}
 
 		public static Tweener To(object target, float duration, TweenParms parms) {

@@ -42,13 +42,18 @@ public abstract class GameTest : IDisposable {
 		return GameState.Instance;
 	}
 
+	/// <summary>Sets the emitters and the mine aside.</summary>
+	protected static void StopEmittersAndMine () {
+		foreach (string name in new string[] { "Emitter", "Pattern", "Mine" }) {
+			GameObject.Find(name).SetActive(false);
+		}
+	}
+
 	/// <summary>The Main Game with no waves, emitters or mine at work.</summary>
 	protected static GameState QuietGame () {
 		GameState game = Game();
 		Find<WaveGenerator>("GameController").enabled = false;
-		foreach (string name in new string[] { "Emitter", "Pattern", "Mine" }) {
-			GameObject.Find(name).SetActive(false);
-		}
+		StopEmittersAndMine();
 		return game;
 	}
 

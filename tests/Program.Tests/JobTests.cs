@@ -111,9 +111,7 @@ public class JobTests : GameTest {
 	[Fact]
 	public void Waves_spawn_from_the_wave_file_and_flip_on_wrap () {
 		Game();
-		foreach (string name in new string[] { "Emitter", "Pattern", "Mine" }) {
-			GameObject.Find(name).SetActive(false);
-		}
+		StopEmittersAndMine();
 		Play("50");
 		LinearMotor first = Assert.Single(Motors());
 		Assert.Equal(-4f, first.transform.position.x, 1);

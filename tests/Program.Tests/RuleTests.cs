@@ -9,9 +9,7 @@ public class RuleTests : GameTest {
 	static void WaveFile (string name, string text) {
 		File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", name + ".txt"), text);
 		Find<WaveGenerator>("GameController").waveDataFile = name;
-		foreach (string quiet in new string[] { "Emitter", "Pattern", "Mine" }) {
-			GameObject.Find(quiet).SetActive(false);
-		}
+		StopEmittersAndMine();
 	}
 
 	static void AssertNear (Vector3 expected, Vector3 actual, float within) {
