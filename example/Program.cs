@@ -51,7 +51,10 @@ public static class Program {
 		Input.values.Clear();
 		for (int i = first; i < words.Length; i++) {
 			string[] pair = words[i].Split('=');
-			if (pair.Length == 2) {
+			if (pair[0] == "Click") {
+				// A mouse click on the tk2d button of the scene object named after it.
+				GameObject.Find(pair[1]).GetComponent<tk2dUIItem>().Click();
+			} else if (pair.Length == 2) {
 				Input.values[pair[0]] = float.Parse(pair[1], CultureInfo.InvariantCulture);
 			} else if (words[i] == "Menu") {
 				OuyaSDK.PressMenuButton();
@@ -59,7 +62,7 @@ public static class Program {
 				Input.held.Add(words[i]);
 			}
 			// A controller counts as connected once one of its controls is used.
-			if (!Enum.IsDefined(typeof(KeyCode), pair[0])) {
+			if (pair[0] != "Click" && !Enum.IsDefined(typeof(KeyCode), pair[0])) {
 				Input.joysticks = new string[] { "Controller" };
 			}
 		}
@@ -67,6 +70,7 @@ public static class Program {
 
 	public static string Summary () {
 		StringWriter o = new StringWriter();
+		o.WriteLine("quit: " + EngineHost.quit);
 		o.WriteLine("scene: " + Application.loadedLevelName);
 		GameState game = GameState.Instance;
 		if (game != null) {
@@ -87,7 +91,7 @@ public static class Program {
 		}
 		foreach (GameObject g in EngineHost.SceneObjects()) {
 			tk2dTextMesh text = g.GetComponent<tk2dTextMesh>();
-			if (text != null && g.activeInHierarchy) {
+			if (text != null && g.activeInHierarchy && (g.renderer == null || g.renderer.enabled)) {
 				o.WriteLine("text " + g.name + ": " + text.text);
 			}
 		}

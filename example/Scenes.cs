@@ -86,7 +86,7 @@ public static class Scenes {
 		logo.AddComponent<tk2dSprite>();
 		logo.AddComponent<TK2DUnityAnimationAdaptor>();
 
-		GameObject button = new GameObject("Play Button");
+		GameObject button = new GameObject("PlayButton");
 		button.AddComponent<tk2dUIItem>();
 		ConnectButtonToInstance connect = button.AddComponent<ConnectButtonToInstance>();
 		connect.instanceName = "Menu";

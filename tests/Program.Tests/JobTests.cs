@@ -59,7 +59,7 @@ public class JobTests : GameTest {
 	public void Cover_menu_quits_on_Quit_or_Escape () {
 		EngineHost.Start("Splash");
 		Play("1", "DownArrow", "Action1");
-		Assert.True(EngineHost.quit);
+		Assert.StartsWith("quit: True" + Environment.NewLine + "scene: Cover", Program.Summary());
 		EngineHost.Start("Splash");
 		Play("1", "Escape");
 		Assert.True(EngineHost.quit);
@@ -85,8 +85,7 @@ public class JobTests : GameTest {
 		Find<TK2DUnityAnimationAdaptor>("Logo").scale = new Vector3(2f, 2f, 1f);
 		Play("1");
 		Assert.Equal(2f, Find<tk2dSprite>("Logo").scale.x);
-		Find<tk2dUIItem>("Play Button").Click();
-		Play("1");
+		Play("Click=PlayButton", "1");
 		Assert.Equal("Main Game", Application.loadedLevelName);
 	}
 
@@ -329,15 +328,15 @@ public class JobTests : GameTest {
 		Play("P");
 		Assert.True(game.paused);
 		Assert.Equal(0f, game.gameSpeedScaler);
-		Assert.False(Find<Renderer>("Gamepad Prompt").enabled);
-		Assert.True(Find<Renderer>("Keypad Prompt").enabled);
+		Assert.DoesNotContain("text Gamepad Prompt", Program.Summary());
+		Assert.Contains("text Keypad Prompt: P: resume", Program.Summary());
 		Play("Action1", "1");
 		Assert.False(game.paused);
 		Assert.Equal(0, Count("Pause Screen(Clone)"));
 		Play("Start", "30");
 		Assert.True(game.paused);
-		Assert.True(Find<Renderer>("Gamepad Prompt").enabled);
-		Assert.False(Find<Renderer>("Keypad Prompt").enabled);
+		Assert.Contains("text Gamepad Prompt: O: resume", Program.Summary());
+		Assert.DoesNotContain("text Keypad Prompt", Program.Summary());
 		Assert.InRange(Find<AudioSource>("GameController").volume, 0.2f, 0.9f);
 		Play("Action2", "1");
 		Assert.Equal("Cover", Application.loadedLevelName);
