@@ -32,6 +32,10 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 	long _allTimeBestScore;
 	int _level;
 
+	// Key-down state lasts one rendered frame, so Update keeps it for the next physics step.
+	bool _escapeKeyDown;
+	bool _pauseKeyDown;
+
 	/// <summary>
 	/// Reads as zero while paused, so movement scaled by it stops without losing the stored speed.
 	/// </summary>
@@ -190,7 +194,7 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 			paused = false;
 		}
 		
-		if (paused && Input.GetKeyDown(KeyCode.Escape)) {
+		if (paused && _escapeKeyDown) {
 			Instance.ReturnToCover();
 		}
 
@@ -205,10 +209,11 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 
 		if (_gameOver == false) {
 			// pause or unpause when the P key or the start button are pressed
-			if (Input.GetKeyDown(KeyCode.P) || startControl.WasPressed) {
+			if (_pauseKeyDown || startControl.WasPressed) {
 				paused = !paused;
 			}
 		}
+		_escapeKeyDown = _pauseKeyDown = false;
 
 		if (paused) {
 			if (_pauseScreenClone == null) {
@@ -340,9 +345,9 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 	}
 	
 	IEnumerator FadeMusicUp(AudioSource _audio){
-		// Lerp by deltaTime only closes in on the target, so the loop leaves when the volume
-		// reaches it and then snaps it exactly.
-		while(_audio.volume < 1.0f) {
+		// Lerp by deltaTime only closes in on the target, and in float it stalls just short of it,
+		// so the loop leaves within 0.01 of the target and then snaps it exactly.
+		while(_audio.volume < 0.99f) {
 			_audio.volume = Mathf.Lerp(_audio.volume, 1.0f, Time.deltaTime);
 
 			yield return 0;
@@ -357,7 +362,7 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 	}
 	
 	IEnumerator FadeMusicDown(AudioSource _audio){
-		while(_audio.volume > 0.2f) {
+		while(_audio.volume > 0.21f) {
 			_audio.volume = Mathf.Lerp(_audio.volume, 0.2f, Time.deltaTime);
 			
 			yield return 0;
@@ -393,9 +398,13 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 	}
 	
 	/// <summary>
-	/// Level 1 is sent once the game runs, after the emitters have started.
+	/// Keeps the frame's Escape and P presses for FixedUpdate. Level 1 is sent once the game runs,
+	/// after the emitters have started.
 	/// </summary>
 	void Update(){
+		_escapeKeyDown |= Input.GetKeyDown(KeyCode.Escape);
+		_pauseKeyDown |= Input.GetKeyDown(KeyCode.P);
+
 		if (_level == 0) {
 			NextLevel();
 		}

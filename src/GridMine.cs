@@ -9,6 +9,7 @@ public class GridMine : MonoBehaviour
 	
 	
 	float _timer;
+	bool _exploded;
 	
 	void Reset ()
 	{
@@ -43,6 +44,12 @@ public class GridMine : MonoBehaviour
 	/// </summary>
 	public void Boom ()
 	{
+		// Destroy waits for the end of the frame, so a second hit or the fuse must not fire again.
+		if (_exploded) {
+			return;
+		}
+		_exploded = true;
+		
 		Fire(1, 0);
 		Fire(1, 1);
 		Fire(0, 1);

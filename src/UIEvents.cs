@@ -7,6 +7,10 @@ public class UIEvents : MonoBehaviour
 {
 	bool _startingGame;
 	int _menuOption;
+	// Key-down state lasts one rendered frame, so Update keeps it for the next physics step.
+	bool _escapeKeyDown;
+	bool _downKeyDown;
+	bool _upKeyDown;
 	
 	void Start ()
 	{
@@ -15,12 +19,19 @@ public class UIEvents : MonoBehaviour
 	}
 	
 	
+	void Update ()
+	{
+		_escapeKeyDown |= Input.GetKeyDown(KeyCode.Escape);
+		_downKeyDown |= Input.GetKeyDown(KeyCode.DownArrow);
+		_upKeyDown |= Input.GetKeyDown(KeyCode.UpArrow);
+	}
+	
 	/// <summary>
 	/// Option 0 plays and option 1 quits. Escape quits from any option.
 	/// </summary>
 	void FixedUpdate ()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		if (_escapeKeyDown) {
 			Application.Quit();
 		}
 		// explicit use of GetKeyDown() to ignore keyboard repeat, similar to InControl's WasPressed
@@ -35,19 +46,20 @@ public class UIEvents : MonoBehaviour
 			// option, so holding does not toggle back and forth.
 			if (_menuOption == 0 &&
 				(InputManager.ActiveDevice.DPadDown ||
-				Input.GetKeyDown(KeyCode.DownArrow) ||
+				_downKeyDown ||
 				InputManager.ActiveDevice.LeftStickY < -0.5f)) {
 				_menuOption = 1;
 				SetMenuAnimations();
 			}
 			else if (_menuOption == 1 && (
 				InputManager.ActiveDevice.DPadUp ||
-				Input.GetKeyDown(KeyCode.UpArrow) ||
+				_upKeyDown ||
 				InputManager.ActiveDevice.LeftStickY > 0.5f)) {
 				_menuOption = 0;
 				SetMenuAnimations();
 			}
 		}
+		_escapeKeyDown = _downKeyDown = _upKeyDown = false;
 	}
 	
 	/// <summary>

@@ -188,9 +188,9 @@ public class WaveGenerator : MonoBehaviour {
 			_waveDataFileLineItem++;
 
 			string[] parts = waveItem.Split (new char[] { ' ' } );
-			foreach(string part in parts) {
+			foreach(string rawPart in parts) {
 
-				part.Trim ();
+				string part = rawPart.Trim ();
 
 				if (part.Length < 2) {
 					Debug.LogWarning("Skipping incomplete sequence detail: '" + part + "'");

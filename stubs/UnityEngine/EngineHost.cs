@@ -51,7 +51,11 @@ namespace UnityEngine {
 			Build(scene);
 		}
 
-		public static void Frame() {
+		/// <summary>
+		/// One rendered frame. The engine runs the physics steps that the time passed calls for:
+		/// one a frame here unless the host asks for none or several.
+		/// </summary>
+		public static void Frame(int fixedSteps = 1) {
 			Input.BeginFrame();
 			foreach (Behaviour b in Behaviours()) {
 				if (!b.started && Alive(b)) {
@@ -59,8 +63,10 @@ namespace UnityEngine {
 					Call(b, "Start", null);
 				}
 			}
-			Each("FixedUpdate");
-			Physics();
+			for (int i = 0; i < fixedSteps; i++) {
+				Each("FixedUpdate");
+				Physics();
+			}
 			Each("Update");
 			StepCoroutines();
 			Each("LateUpdate");

@@ -39,7 +39,7 @@ public class JobTests : GameTest {
 	[Fact]
 	public void Cover_menu_moves_between_Play_and_Quit_and_plays_once () {
 		EngineHost.Start("Splash");
-		Play("1", "DownArrow");
+		Play("1", "DownArrow", "1");
 		Assert.Equal("[ Quit ]", Find<tk2dTextMesh>("Quit").text);
 		Assert.Equal("Play", Find<tk2dTextMesh>("Play").text);
 		Assert.True(Find<Animation>("Quit").IsPlaying("AlphaBreathe"));
@@ -50,7 +50,12 @@ public class JobTests : GameTest {
 		Play("LeftStickY=-1", "LeftStickY=0.9");
 		Assert.Equal("[ Play ]", Find<tk2dTextMesh>("Play").text);
 		Assert.Equal("Quit", Find<tk2dTextMesh>("Quit").text);
-		Play("3 Action1");
+		// A key that goes down in a frame with no physics step still moves the menu.
+		Input.held.Add("DownArrow");
+		EngineHost.Frame(0);
+		Play("1");
+		Assert.Equal("[ Quit ]", Find<tk2dTextMesh>("Quit").text);
+		Play("UpArrow", "1", "3 Action1");
 		Assert.Equal("Main Game", Application.loadedLevelName);
 		Assert.Single(Regex.Matches(log.ToString(), "loading Main Game"));
 	}
@@ -58,10 +63,10 @@ public class JobTests : GameTest {
 	[Fact]
 	public void Cover_menu_quits_on_Quit_or_Escape () {
 		EngineHost.Start("Splash");
-		Play("1", "DownArrow", "Action1");
+		Play("1", "DownArrow", "1", "Action1");
 		Assert.StartsWith("quit: True" + Environment.NewLine + "scene: Cover", Program.Summary());
 		EngineHost.Start("Splash");
-		Play("1", "Escape");
+		Play("1", "Escape", "1");
 		Assert.True(EngineHost.quit);
 	}
 
@@ -325,7 +330,7 @@ public class JobTests : GameTest {
 	public void Pause_shows_the_device_prompts_resumes_and_returns_to_the_cover () {
 		GameState game = QuietGame();
 		Input.joysticks = new string[0];
-		Play("P");
+		Play("P", "1");
 		Assert.True(game.paused);
 		Assert.Equal(0f, game.gameSpeedScaler);
 		Assert.DoesNotContain("text Gamepad Prompt", Program.Summary());
@@ -340,6 +345,17 @@ public class JobTests : GameTest {
 		Assert.InRange(Find<AudioSource>("GameController").volume, 0.2f, 0.9f);
 		Play("Action2", "1");
 		Assert.Equal("Cover", Application.loadedLevelName);
+
+		// P counts once whether its frame has no physics step or two.
+		game = QuietGame();
+		Input.held.Add("P");
+		EngineHost.Frame(0);
+		Play("1");
+		Assert.True(game.paused);
+		Input.held.Add("P");
+		EngineHost.Frame(2);
+		Play("1");
+		Assert.False(game.paused);
 
 		foreach (string leave in new[] { "Escape", "Select" }) {
 			game = QuietGame();
