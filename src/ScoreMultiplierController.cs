@@ -13,7 +13,7 @@ public class ScoreMultiplierController : MonoBehaviour {
 	
 	float _progressToNextMultiplier;
 
-	public float progressToNextMultipler {
+	public float progressToNextMultiplier {
 		get {
 			return _progressToNextMultiplier;
 		}

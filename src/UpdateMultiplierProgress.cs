@@ -11,7 +11,7 @@ public class UpdateMultiplierProgress : MonoBehaviour {
 		Vector3 v = transform.localScale;
 		// The bar's x scale runs from 0 to 1 with the multiplier progress, so the sprite's full
 		// width stands for a full bar.
-		v.x = controller.progressToNextMultipler;
+		v.x = controller.progressToNextMultiplier;
 		transform.localScale = v;
 	}
 }
