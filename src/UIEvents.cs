@@ -21,6 +21,7 @@ public class UIEvents : MonoBehaviour
 	
 	void Update ()
 	{
+		// explicit use of GetKeyDown() to ignore keyboard repeat, similar to InControl's WasPressed
 		_escapeKeyDown |= Input.GetKeyDown(KeyCode.Escape);
 		_downKeyDown |= Input.GetKeyDown(KeyCode.DownArrow);
 		_upKeyDown |= Input.GetKeyDown(KeyCode.UpArrow);
@@ -34,7 +35,6 @@ public class UIEvents : MonoBehaviour
 		if (_escapeKeyDown) {
 			Application.Quit();
 		}
-		// explicit use of GetKeyDown() to ignore keyboard repeat, similar to InControl's WasPressed
 		else if (_menuOption == 0 && InputManager.ActiveDevice.Action1.WasPressed) {
 			PlayGame();
 		}
@@ -81,18 +81,18 @@ public class UIEvents : MonoBehaviour
 					color.a = 1f;
 					adapter.color = color;
 				}
-				tk2dTextMesh text0 = go.GetComponent<tk2dTextMesh>();
-				if (text0) {
+				tk2dTextMesh textMesh = go.GetComponent<tk2dTextMesh>();
+				if (textMesh) {
 					// Trim strips any leading or trailing '[', ' ' or ']', including ones that
 					// were part of the label.
-					text0.text = text0.text.Trim(new char[]{'[', ' ', ']'});
+					textMesh.text = textMesh.text.Trim(new char[]{'[', ' ', ']'});
 				}
 			}
 			else {
 				goAnimation.Play();
-				tk2dTextMesh text1 = go.GetComponent<tk2dTextMesh>();
-				if (text1) {
-					text1.text = "[ " + text1.text + " ]";
+				tk2dTextMesh textMesh = go.GetComponent<tk2dTextMesh>();
+				if (textMesh) {
+					textMesh.text = "[ " + textMesh.text + " ]";
 				}
 			}
 		}
