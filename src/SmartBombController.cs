@@ -47,7 +47,7 @@ public class SmartBombController : MonoBehaviour {
 		}
 
 		// Award a smartbomb for every 10k over the last threshold
-		long newAwardLevel = (long)(GameState.Instance.score / 10000);
+		long newAwardLevel = GameState.Instance.score / 10000;
 
 		// A threshold passed while already holding 3 bombs is not recorded, so it is awarded later
 		// once a bomb has been used.

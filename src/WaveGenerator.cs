@@ -198,7 +198,7 @@ public class WaveGenerator : MonoBehaviour {
 					char type = part.ToLower()[0];
 					string value = part.Substring(1);
 
-					switch (part.ToLower()[0])
+					switch (type)
 					{
 					case 's':
 						location = value;
