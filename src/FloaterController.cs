@@ -40,21 +40,21 @@ public class FloaterController : MonoBehaviour {
 		
 		Holoville.HOTween.HOTween.To(_textMesh, duration, tp);
 		
-		Vector3 v3 = transform.position;
-		v3.y += UnityEngine.Random.Range(-1.5f, 1.5f);
+		Vector3 position = transform.position;
+		position.y += UnityEngine.Random.Range(-1.5f, 1.5f);
 		
 		tp = new Holoville.HOTween.TweenParms();
-		tp.Prop("position", v3);
+		tp.Prop("position", position);
 		tp.OnComplete(MoveComplete);
 		
 		Holoville.HOTween.HOTween.To(transform, duration, tp);
 		
-		Vector3 v = _textMesh.scale;
-		v.x *= 3.0f;
-		v.y *= 3.0f;
+		Vector3 scale = _textMesh.scale;
+		scale.x *= 3.0f;
+		scale.y *= 3.0f;
 
 		tp = new Holoville.HOTween.TweenParms();
-		tp.Prop("scale", v);
+		tp.Prop("scale", scale);
 		tp.OnUpdate(CommitTextChanges);
 		// The scale tween reports its end through FadeComplete too, so either the fade or the
 		// scale finishing sets the fade flag.

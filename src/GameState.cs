@@ -63,17 +63,17 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 			_paused = value;
 
 			// find the game controller
-			var gc = GameObject.FindGameObjectWithTag("GameController");
+			var gameController = GameObject.FindGameObjectWithTag("GameController");
 
-			if (gc != null) {
+			if (gameController != null) {
 				// find the music source
-				var gcm = gc.GetComponent<AudioSource>();
+				var music = gameController.GetComponent<AudioSource>();
 	
-				if (gcm != null) {
+				if (music != null) {
 					if (_paused) {
-						FadeOutMusic(gcm);
+						FadeOutMusic(music);
 					} else {
-						FadeInMusic(gcm);
+						FadeInMusic(music);
 					}
 				}
 			}
@@ -307,31 +307,31 @@ public class GameState : MonoBehaviour, OuyaSDK.IMenuButtonUpListener {
 
 			var texts = gameOverScreen.GetComponentsInChildren<tk2dTextMesh>();
 
-			foreach (var tt in texts) {
-				if (tt.text == "Game Over") {
+			foreach (var textMesh in texts) {
+				if (textMesh.text == "Game Over") {
 					// A roll of 1, 4, 6 or 8 out of 0 to 9 swaps the heading, so the text stays
 					// "Game Over" 60 percent of the time.
 					switch(UnityEngine.Random.Range(0, 10)) {
-						case 1 : tt.text = "Brave Effort"; break;
-						case 4 : tt.text = "Good Show"; break;
-						case 6 : tt.text = "Nice Try"; break;
-						case 8 : tt.text = "Sadface"; break;
+						case 1 : textMesh.text = "Brave Effort"; break;
+						case 4 : textMesh.text = "Good Show"; break;
+						case 6 : textMesh.text = "Nice Try"; break;
+						case 8 : textMesh.text = "Sadface"; break;
 						default: break;
 					}
 
-					tt.Commit();
+					textMesh.Commit();
 				}
 			}
 
 			// find the game controller
-			var gc = GameObject.FindGameObjectWithTag("GameController");
+			var gameController = GameObject.FindGameObjectWithTag("GameController");
 
-			if (gc != null) {
+			if (gameController != null) {
 				// find the music source
-				var gcm = gc.GetComponent<AudioSource>();
+				var music = gameController.GetComponent<AudioSource>();
 	
-				if (gcm != null) {
-					FadeOutMusic(gcm);
+				if (music != null) {
+					FadeOutMusic(music);
 				}
 			}
 		}

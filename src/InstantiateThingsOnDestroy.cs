@@ -7,10 +7,10 @@ public class InstantiateThingsOnDestroy : MonoBehaviour {
 	GameState _gameState;
 	
 	void Start () {
-		var gc = GameObject.FindGameObjectWithTag("GameController");
+		var gameController = GameObject.FindGameObjectWithTag("GameController");
 
-		if (gc != null) {
-			_gameState = gc.GetComponent<GameState>();
+		if (gameController != null) {
+			_gameState = gameController.GetComponent<GameState>();
 		}
 	}
 	

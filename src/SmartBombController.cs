@@ -25,17 +25,17 @@ public class SmartBombController : MonoBehaviour {
 	}
 
 	void FlashWhenHit() {
-		var wo = GameObject.Find("Whiteout");
-		Color c = wo.guiTexture.color;
+		var whiteout = GameObject.Find("Whiteout");
+		Color c = whiteout.guiTexture.color;
 		c.a = 0.7f;
-		wo.guiTexture.color = c;
+		whiteout.guiTexture.color = c;
 	}
 
 	void Shake() {
-		var mc = GameObject.Find("Main Camera");
+		var mainCamera = GameObject.Find("Main Camera");
 
-		originPosition = mc.transform.position;
-		originRotation = mc.transform.rotation;
+		originPosition = mainCamera.transform.position;
+		originRotation = mainCamera.transform.rotation;
 		shake_intensity = 0.15F;
 		shake_decay = 0.004f;
 	}
@@ -67,14 +67,14 @@ public class SmartBombController : MonoBehaviour {
 		}
 
 		// Fade out the whiteout
-		var wo = GameObject.Find("Whiteout");
-		var d = wo.guiTexture.color;
+		var whiteout = GameObject.Find("Whiteout");
+		var whiteoutColor = whiteout.guiTexture.color;
 
-		if (d.a > 0) {
+		if (whiteoutColor.a > 0) {
 			// Each frame removes 10% of the alpha, so the flash decays geometrically; from 0.7 it
 			// falls below 0.001 after about 62 frames.
-			d.a -= (d.a * 0.1f);
-			wo.guiTexture.color = d;
+			whiteoutColor.a -= (whiteoutColor.a * 0.1f);
+			whiteout.guiTexture.color = whiteoutColor;
 		}
 
 		// Screenshake timer
@@ -99,7 +99,7 @@ public class SmartBombController : MonoBehaviour {
 		}
 		
 		// No bomb fires while the shake or the flash is still running.
-		if (shake_intensity > 0 || d.a > 0.001 || !_canActivate){
+		if (shake_intensity > 0 || whiteoutColor.a > 0.001 || !_canActivate){
 			return;
 		}
 

@@ -8,10 +8,10 @@ public class UpdateMultiplierProgress : MonoBehaviour {
 			return;
 		}
 		
-		Vector3 v = transform.localScale;
+		Vector3 scale = transform.localScale;
 		// The bar's x scale runs from 0 to 1 with the multiplier progress, so the sprite's full
 		// width stands for a full bar.
-		v.x = controller.progressToNextMultiplier;
-		transform.localScale = v;
+		scale.x = controller.progressToNextMultiplier;
+		transform.localScale = scale;
 	}
 }
