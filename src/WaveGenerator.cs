@@ -466,7 +466,7 @@ public class WaveGenerator : MonoBehaviour {
 		if (_gameState.gameOver)
 			return;
 
-		_waveTime += Time.deltaTime * GameState.Instance.gameSpeedScaler;
+		_waveTime += GameState.gameDeltaTime;
 		// A spawned event moves to the next queue, so when the active queue runs dry the next
 		// queue holds the whole script in its original order, ready to swap in.
 		while(_activeSpawnQueue.Count > 0 && _waveTime >= _activeSpawnQueue.Peek().appearanceTime) {
